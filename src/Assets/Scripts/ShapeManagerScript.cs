@@ -106,9 +106,10 @@ public class ShapeManagerScript : MonoBehaviour {
 
     bool IsFitable(GameObject shape)
     {
+        ShapeScript shapeScript = shape.GetComponent<ShapeScript>();
         foreach (GameObject cell in GridManagerScript.Instance.grid)
         {
-            if (cell != null && shape.GetComponent<ShapeScript>().GetFittingCells(cell.transform.position) != null)
+            if (cell != null && shapeScript.GetFittingCells(cell.transform.position) != null)
                 return true;
         }
         return false;
