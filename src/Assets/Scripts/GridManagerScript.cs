@@ -101,7 +101,7 @@ public class GridManagerScript : MonoBehaviour {
             List<int> list = new List<int>();
             for (int cellIndex = 0; cellIndex < column; cellIndex++)
             {
-                GameObject cellObject = Instantiate(cellPrefabe, new Vector3(startX, startY, 0), Quaternion.identity) as GameObject;
+                GameObject cellObject = Instantiate(cellPrefabe, new Vector3(startX, startY, 0), Quaternion.identity);
                 cellObject.transform.SetParent(this.gameObject.transform);
                 cellObject.name = rowIndex + "-" + cellIndex;
                 startX += (celSize.x + cellsSpacing);
@@ -167,7 +167,7 @@ public class GridManagerScript : MonoBehaviour {
             {
                 if (colIndex >= length)
                 {
-                    GameObject cellObject = Instantiate(hexCellPrefabe, new Vector3(startX, startY, 0), Quaternion.identity) as GameObject;
+                    GameObject cellObject = Instantiate(hexCellPrefabe, new Vector3(startX, startY, 0), Quaternion.identity);
                     cellObject.transform.SetParent(this.gameObject.transform);
 
                     cellObject.name = rowIndex + "-" + colIndex;

@@ -29,7 +29,7 @@ public class ShapeManagerScript : MonoBehaviour {
         for (int i = 0; i < shapes.Length; i++)
         {
             if (shapes[i] == null)
-                shapes[i] = Instantiate(ShapePrefabs[Random.Range(0, ShapePrefabs.Length)], shapeSlots[i].position, Quaternion.identity) as GameObject;
+                shapes[i] = Instantiate(ShapePrefabs[Random.Range(0, ShapePrefabs.Length)], shapeSlots[i].position, Quaternion.identity);
         }
         HasMove();
     }
@@ -74,7 +74,7 @@ public class ShapeManagerScript : MonoBehaviour {
             GameObject shapePrefab = ShapePrefabs[(start + i) % ShapePrefabs.Length];
             if (IsFitable(shapePrefab))
             {
-                shapes[1] = Instantiate(shapePrefab, shapeSlots[1].position, Quaternion.identity) as GameObject;
+                shapes[1] = Instantiate(shapePrefab, shapeSlots[1].position, Quaternion.identity);
                 return;
             }
         }

@@ -43,11 +43,11 @@ public class ThemePanelScript : MonoBehaviour
 		{
 			if (SceneManagerScript.Instance.CurrentSquareThemeIndex == j)
 			{
-				(backSprites[j] as Graphic).color = selectedColor;
+				backSprites[j].color = selectedColor;
 			}
 			else
 			{
-				(backSprites[j] as Graphic).color = defaultColor;
+				backSprites[j].color = defaultColor;
 			}
 		}
 	}
