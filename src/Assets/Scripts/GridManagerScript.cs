@@ -136,8 +136,6 @@ public class GridManagerScript : MonoBehaviour {
 
         bool breakNow = false;
         int length = 6;
-        int newRow = 0;
-        int newCol = 0;
 
         // Horizental Counter
         int gridIndex = 0;
@@ -147,8 +145,6 @@ public class GridManagerScript : MonoBehaviour {
 
         for (int rowIndex = 0; rowIndex < gridHeight; rowIndex++)
         {
-
-            bool countNow = true;
 
             if (!breakNow)
                 length--;
@@ -289,7 +285,6 @@ public class GridManagerScript : MonoBehaviour {
                 continue;
 
             bool isColumnFree = true;
-            int emptyCellCount = 0;
             for (int rowIndex = 0; rowIndex < hexRowColumnGrid[i].Count; rowIndex++)
             {
                 hexIndex = hexRowColumnGrid[i][rowIndex];
@@ -436,7 +431,6 @@ public class GridManagerScript : MonoBehaviour {
 
         noOfRowCleareCoroutine=-1;
         isResetGrid = false;
-        float waitTime = 0f;
         toolTipScoreCounter = NoOfChilds;
 
         int index = -1;
