@@ -345,31 +345,31 @@ public class GridManagerScript : MonoBehaviour {
         for (int i = 9; i >= 5; i--)
         {
             List<string> list = new List<string>();
-            int xValue = i;
+            int yValue = i;
             for (int j = 0; j < jCounter; j++)
             {
-                list.Add(j + "-" + xValue);
+                list.Add(j + "-" + yValue);
                 if (j >= 4)
-                    xValue++;
+                    yValue++;
             }
              hexRowColumnGrid.Add(list);
             jCounter += 1;
         }
-         int cow = 0;
-         int row = 0;
+         int rowIndex = 0;
+         int colIndex = 0;
         for (int k = 8; k > gridHeight / 2; k--)
         {
-            cow = 8;
-            row = k;
+            rowIndex = 8;
+            colIndex = k;
             List<string> list = new List<string>();
            
             for (int i = 0; i < k; i++)
             {
 
-                list.Add(cow + "-" + row);
+                list.Add(rowIndex + "-" + colIndex);
                 if(i<4)
-                row--;
-                cow--;
+                colIndex--;
+                rowIndex--;
             }
             list.Reverse();
             hexRowColumnGrid.Add(list);
